@@ -1,7 +1,7 @@
 using DG.Tweening;
 using DG.Tweening.Core;
-using VELMENEX.DevKit;
-using BelviNia.Ads;
+using TJ.DevKit;
+using TJ.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,12 +17,12 @@ public class NoCoin : UnityEngine.MonoBehaviour
     {
         TJAds.Param param = new TJAds.Param();
         // Coins are granted only inside this callback, not when ShowReward returns.
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             GameController.Coins += 100;
             TJSDKBase.Instance.ShowToast("恭喜获得100金币");
         });
-        param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+        param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
         {
             TJSDKBase.Instance.ShowToast("暂无广告");
         });

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core;
-using BelviNia.GA;
+using TJ.GA;
 
 /// <summary>
 /// Daily online-time gift panel. The slider runs from 0 to 1 across 15 minutes, and gift i unlocks
@@ -31,6 +31,8 @@ public class OnlineReward : MonoBehaviour
 
     void Awake()
     {
+        // The panel starts active and unseen, so the online time counts from launch.
+        StartTimer();
     }
 
     private void OnEnable()

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using DG.Tweening.Core;
-using BelviNia.GA;
-using BelviNia.Rate;
+using TJ.GA;
+using TJ.Rate;
 using UnityEngine;
 
 public class Rate : MonoBehaviour

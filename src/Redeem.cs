@@ -1,7 +1,7 @@
 using DG.Tweening;
 using DG.Tweening.Core;
-using BelviNia.Ads;
-using BelviNia.GA;
+using TJ.Ads;
+using TJ.GA;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,8 @@
 using DG.Tweening;
 using DG.Tweening.Core;
-using VELMENEX.DevKit;
-using BelviNia.Ads;
-using BelviNia.GA;
+using TJ.DevKit;
+using TJ.Ads;
+using TJ.GA;
 using UnityEngine;
 
 /// <summary>
@@ -61,7 +61,7 @@ public class Revive : UISingleton<Revive>
     {
         TJAds.Param param = new TJAds.Param();
         // Time is added only inside this callback.
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             UISingleton<Game>.instance.hasRevive = true;
             UISingleton<Game>.instance.timeSlider.DOKill();
@@ -75,7 +75,7 @@ public class Revive : UISingleton<Revive>
                 id = "AD_Time"
             });
         });
-        param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+        param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
         {
             TJSDKBase.Instance.ShowToast("暂无广告");
         });
