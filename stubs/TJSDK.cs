@@ -31,7 +31,6 @@ namespace TJ.Rate
     {
         public enum Channel
         {
-            AppStore,
             GooglePlay
         }
     }
