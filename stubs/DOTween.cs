@@ -70,20 +70,12 @@ namespace DG.Tweening
     {
         public static Tween DOValue(this Slider slider, float endValue, float duration)
         {
-            return To(slider, duration, () =>
-            {
-                float from = slider.value;
-                return p => slider.value = from + (endValue - from) * p;
-            });
+            return ToFloat(slider, duration, () => slider.value, v => slider.value = v, endValue);
         }
 
         public static Tween DOFade(this CanvasGroup group, float endValue, float duration)
         {
-            return To(group, duration, () =>
-            {
-                float from = group.alpha;
-                return p => group.alpha = from + (endValue - from) * p;
-            });
+            return ToFloat(group, duration, () => group.alpha, v => group.alpha = v, endValue);
         }
 
         public static Tween DOScale(this Transform transform, float endValue, float duration)
@@ -102,11 +94,7 @@ namespace DG.Tweening
 
         public static Tween DOLocalMoveY(this Transform transform, float endValue, float duration)
         {
-            return To(transform, duration, () =>
-            {
-                float from = transform.localPosition.y;
-                return p => transform.localPosition.y = from + (endValue - from) * p;
-            });
+            return ToFloat(transform, duration, () => transform.localPosition.y, v => transform.localPosition.y = v, endValue);
         }
 
         public static Tween DOMoveY(this Transform transform, float endValue, float duration)
@@ -151,6 +139,15 @@ namespace DG.Tweening
                     tween.killed = true;
             }
             Core.TweenRunner.tweens.RemoveAll(t => t.killed);
+        }
+
+        static Tween ToFloat(Component target, float duration, Func<float> get, Action<float> set, float endValue)
+        {
+            return To(target, duration, () =>
+            {
+                float from = get();
+                return p => set(from + (endValue - from) * p);
+            });
         }
 
         static Tween To(Component target, float duration, Func<Action<float>> begin)
