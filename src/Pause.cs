@@ -24,6 +24,8 @@ public class Pause : UnityEngine.MonoBehaviour
 
     public void Close()
     {
+        // A fade still running would set timeScale to 0 after the panel is gone.
+        GetComponent<CanvasGroup>().DOKill();
         Time.timeScale = 1;
         gameObject.SetActive(false);
     }

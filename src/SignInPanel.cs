@@ -248,7 +248,9 @@ public class SignInPanel : MonoBehaviour
         }
         else
         {
-            if (index < SignDay % 7)
+            // Once today's sign-in ends a cycle (SignDay % 7 is 0), all seven slots stay signed
+            // until the next day.
+            if (index < SignDay % 7 || SignDay % 7 == 0)
             {
                 return DayState.signed;
             }

@@ -171,7 +171,9 @@ public class GameTests : IDisposable
     [Fact]
     public void PauseStopsTheCountdownRestartAndHome()
     {
-        Run("tap Title.Play", "tap Game.Pause", "wait 0.6");
+        Run("tap Title.Play", "tap Game.Pause", "wait 0.2", "tap Pause.Resume", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Run("tap Game.Pause", "wait 0.6");
         float value = scene.game.timeSlider.value;
         Run("wait 2");
         Assert.Equal(value, scene.game.timeSlider.value);
