@@ -64,10 +64,10 @@ public class Finish : UISingleton<Finish>
 
         // At most one rate prompt per five minutes; CdOver deletes the expired key, so SetTimer
         // starts a new period.
-        if (Singleton<AdsTimeManager>.instance.CdOver("Rate", 5))
+        if (AdsTimeManager.instance.CdOver("Rate", 5))
         {
             rate.GetComponent<Rate>().ShowRate();
-            Singleton<AdsTimeManager>.instance.SetTimer("Rate");
+            AdsTimeManager.instance.SetTimer("Rate");
         }
     }
 

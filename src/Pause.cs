@@ -33,13 +33,13 @@ public class Pause : UnityEngine.MonoBehaviour
     public void BackToMain()
     {
         Close();
-        UISingleton<Game>.instance.canvas.GetComponent<GameController>().EndToHome();
+        Game.instance.canvas.GetComponent<GameController>().EndToHome();
     }
 
     public void Restart()
     {
         Close();
-        UISingleton<Game>.instance.canvas.GetComponent<GameController>().SpawnNextLevel();
+        Game.instance.canvas.GetComponent<GameController>().SpawnNextLevel();
     }
 	
 	private void OnDisable() 

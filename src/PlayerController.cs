@@ -215,8 +215,8 @@ public class PlayerController : MonoBehaviour
         Destroy(diamondCollider.gameObject);
         // The integer Range excludes its max, giving 5 to 10 coins.
         var coinNum = UnityEngine.Random.Range(5, 11);
-        UISingleton<Game>.instance.AddCoin(coinNum);
-        UISingleton<Game>.instance.currentCoinNum += coinNum;
+        Game.instance.AddCoin(coinNum);
+        Game.instance.currentCoinNum += coinNum;
     }
 
     private Vector3 GetCorrectedMousePosition()

@@ -42,12 +42,12 @@ public class Revive : UISingleton<Revive>
             return;
         }
         GameController.Coins -= 30;
-        UISingleton<Game>.instance.hasRevive = true;
+        Game.instance.hasRevive = true;
         // The running countdown is killed first so two tweens don't drive the slider.
-        UISingleton<Game>.instance.timeSlider.DOKill();
+        Game.instance.timeSlider.DOKill();
         // The slider is set to 5/15 ≈ 0.33 and tweened to 0 over 5 seconds.
-        UISingleton<Game>.instance.timeSlider.value = 5 / 15f;
-        UISingleton<Game>.instance.timeSlider.DOValue(0, 5);
+        Game.instance.timeSlider.value = 5 / 15f;
+        Game.instance.timeSlider.DOValue(0, 5);
         UIManager.instance.Close<Revive>();
         canvas.GetComponent<GameController>().playerController.isMoving = false;
         canvas.GetComponent<GameController>().playerController.isStart = true;
@@ -63,10 +63,10 @@ public class Revive : UISingleton<Revive>
         // Time is added only inside this callback.
         param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
-            UISingleton<Game>.instance.hasRevive = true;
-            UISingleton<Game>.instance.timeSlider.DOKill();
-            UISingleton<Game>.instance.timeSlider.value = 5 / 15f;
-            UISingleton<Game>.instance.timeSlider.DOValue(0, 5);
+            Game.instance.hasRevive = true;
+            Game.instance.timeSlider.DOKill();
+            Game.instance.timeSlider.value = 5 / 15f;
+            Game.instance.timeSlider.DOValue(0, 5);
             UIManager.instance.Close<Revive>();
             canvas.GetComponent<GameController>().playerController.isMoving = false;
             canvas.GetComponent<GameController>().playerController.isStart = true;

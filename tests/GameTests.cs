@@ -338,7 +338,7 @@ public class GameTests : IDisposable
     [Fact]
     public void CooldownsBeforeWithinAndAfterTheirPeriod()
     {
-        AdsTimeManager timers = Singleton<AdsTimeManager>.instance;
+        AdsTimeManager timers = AdsTimeManager.instance;
         Assert.True(timers.CdOver("Rate", 5));
         Assert.True(timers.CdSecondOver("Gift", 30));
         timers.SetTimer("Rate");
