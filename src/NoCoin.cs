@@ -5,7 +5,7 @@ using TJ.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class NoCoin : UnityEngine.MonoBehaviour
+public class NoCoin : MonoBehaviour
 {
     public void OnEnable()
     {

@@ -2,7 +2,7 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using UnityEngine;
 
-public class Pause : UnityEngine.MonoBehaviour
+public class Pause : MonoBehaviour
 {
     private void OnEnable()
     {

@@ -144,7 +144,7 @@ public class PlayerController : MonoBehaviour
         pressedPos = GetCorrectedMousePosition();
         RaycastHit ray;
         // The target is one unit short of the first ground-layer collider hit in dir.
-        Physics.Raycast(transform.position, dir, out ray, Mathf.Infinity, (int)ground);
+        Physics.Raycast(transform.position, dir, out ray, Mathf.Infinity, ground);
 
         if (ray.collider != null)
         {
@@ -164,7 +164,7 @@ public class PlayerController : MonoBehaviour
             RaycastHit ray;
             // Only the first overlapped diamond is taken per step. Any others are taken on later
             // steps.
-            Collider[] diamonds = Physics.OverlapSphere(transform.position, 0.5f, (int)diamondMask);
+            Collider[] diamonds = Physics.OverlapSphere(transform.position, 0.5f, diamondMask);
             if (diamonds.Length != 0)
             {
                 CollectDiamond(diamonds[0]);
@@ -214,7 +214,7 @@ public class PlayerController : MonoBehaviour
         SoundManger.Instance.PlaySound("Coin");
         Destroy(diamondCollider.gameObject);
         // The integer Range excludes its max, giving 5 to 10 coins.
-        var coinNum = UnityEngine.Random.Range(5, 11);
+        var coinNum = Random.Range(5, 11);
         Game.instance.AddCoin(coinNum);
         Game.instance.currentCoinNum += coinNum;
     }
